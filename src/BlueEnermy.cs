@@ -20,7 +20,7 @@ public class BlueEnermy : MonoBehaviour
     private bool isGameStart;
     void OnEnable()
     {
-      
+        isAddScore = false;
         GameEventManager.GameStart += GameStart;
         GameEventManager.GameOver += GameOver;
         GameEventManager.GameResume += GameResume;
@@ -92,8 +92,7 @@ public class BlueEnermy : MonoBehaviour
 
             if (!isAddScore)
             {
-                // Score is added once per enemy; isAddScore is never reset in the code shown, so a
-                // reused pooled enemy may not score again.
+                // Score is added once each time the enemy is spawned; OnEnable clears isAddScore.
                 if (transform.position.x < hero.position.x)
                 {
                     isAddScore = true;

@@ -96,8 +96,7 @@ public class GroundManager : MonoBehaviour {
     //creat groudn indefinitly
     IEnumerator CreatGround()
     {
-        // index is not incremented in the loop, so storeNum[0] is the only slot written and the
-        // index == 3 branch does not run.
+        // Three steps are stored; after the third, two steps the same way turn the third.
         int index = 0;
         while (true)
         {
@@ -116,6 +115,7 @@ public class GroundManager : MonoBehaviour {
 
 
                 storeNum[index] = offSety;
+                index++;
 
                 if (index == 3)
                 {

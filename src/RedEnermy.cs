@@ -27,6 +27,8 @@ public class RedEnermy : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
+        //a pooled enemy comes back alive and not yet ready
+        this.isKilled = this.triggerOnce = this.isPreAttack = this.isAttacked = false;
         GameEventManager.GameStart += this.GameStart;
         GameEventManager.GameOver += this.GameOver;
         GameEventManager.GameResume += this.GameResume;
