@@ -104,6 +104,8 @@ public class MainSceneManager : MonoBehaviour
         pausePanel.gameObject.SetActive(false);
         pauseBt.OnClickUIItem -= BtOnClick;
         CancelInvoke();
+        //leaving the scene ends the run, so the next one waits for its tap
+        isGameStart = isPause = false;
 
     }
     void GameStart()

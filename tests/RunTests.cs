@@ -272,6 +272,9 @@ public class RunTests
         Assert.Equal(2, GameControllor.instance.groundNum);
         Transform next = Grounds.transform.Cast<Transform>().Where(g => g.gameObject.activeSelf).OrderBy(g => g.position.x).First();
         Assert.Equal(6 + next.GetComponent<tk2dSprite>().size.x / 2 + 1, next.position.x, 3);
+
+        play.Do("click BacktoTitleBt", "click StartBt", "wait 1", "tap 600 200", "wait 0.5");
+        Assert.Equal(MainCamera.position.x + start.x, HeroAt.position.x, 3);
         Assert.False(Over);
     }
 
