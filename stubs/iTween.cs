@@ -7,8 +7,9 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeOutExpo, easeOutBounce }
-    public enum LoopType { none, pingPong }
+    // Without an easetype a tween eases out exponentially, as iTween's default does.
+    public enum EaseType { linear, easeOutBounce }
+    public enum LoopType { pingPong }
 
     internal static List<iTween> tweens = new List<iTween>();
     Hashtable args;

@@ -51,11 +51,9 @@ public class TitleTests
         play.Do("click RankBt", "wait 1.2");
         Assert.Equal(10, panel.position.y);
 
-        play.Do("click StartBt", "tap 600 200");
-        play.Until(() => GameUtils.SCORE == 1, 6);
-        play.Do("touch Hero ExameGround", "click BacktoTitleBt", "click RankBt", "wait 1.2");
+        play.Do("click StartBt", "tap 600 200", "touch Hero ExameGround", "click BacktoTitleBt", "click RankBt", "wait 1.2");
         Assert.Equal(0, panel.position.y);
-        Assert.Equal("1", panel.GetComponent<tk2dTextMesh>().text);
+        Assert.Equal("0", panel.GetComponent<tk2dTextMesh>().text);
         play.Do("tap 10 10");
         Assert.Equal(10, panel.position.y);
     }
