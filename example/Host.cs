@@ -119,10 +119,17 @@ public class Host
         }
         s.AppendLine("effects: " + string.Join(", ", heard));
         effects.played.Clear();
-        List<string> buttons = new List<string>();
+        int grounds = 0;
+        List<string> buttons = new List<string>(), enemies = new List<string>();
         foreach (Transform t in Engine.Walk())
         {
-            if (t.gameObject.activeInHierarchy && t.GetComponent<tk2dUIItem>() != null) buttons.Add(t.name);
+            if (!t.gameObject.activeInHierarchy) continue;
+            if (t.GetComponent<tk2dUIItem>() != null) buttons.Add(t.name);
+            if (t.GetComponent<Ground>() != null) grounds++;
+            if (t.GetComponent<BlueEnermy>() != null || t.GetComponent<RedEnermy>() != null)
+            {
+                enemies.Add(t.name.Replace("Enermy(Clone)", "") + " " + t.position + " " + t.GetComponent<tk2dSpriteAnimator>().clip);
+            }
         }
         s.AppendLine("buttons: " + string.Join(" ", buttons));
         if (main)
@@ -132,17 +139,6 @@ public class Host
             s.AppendLine("score: " + GameObject.Find("Score").GetComponent<tk2dTextMesh>().text);
             s.AppendLine("hero: " + hero.position + (body.Playing ? " clip " + body.clip : " sprite " + body.GetComponent<tk2dSprite>().spriteName)
                 + (body.Paused ? " (paused)" : "") + (hero.Find("HeroLeg").gameObject.activeSelf ? ", legs running" : ", no legs"));
-            int grounds = 0;
-            List<string> enemies = new List<string>();
-            foreach (Transform t in Engine.Walk())
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                if (t.GetComponent<Ground>() != null) grounds++;
-                if (t.GetComponent<BlueEnermy>() != null || t.GetComponent<RedEnermy>() != null)
-                {
-                    enemies.Add(t.name.Replace("Enermy(Clone)", "") + " " + t.position + " " + t.GetComponent<tk2dSpriteAnimator>().clip);
-                }
-            }
             s.AppendLine("enemies: " + string.Join("; ", enemies));
             s.AppendLine(string.Format(CultureInfo.InvariantCulture, "camera x: {0:0.00}; grounds: {1}", GameObject.Find("MainCamera").transform.position.x, grounds));
             if (GameObject.Find("Guide") != null) s.AppendLine("guide shown");
