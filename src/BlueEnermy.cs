@@ -21,6 +21,8 @@ public class BlueEnermy : MonoBehaviour
     void OnEnable()
     {
         isAddScore = false;
+        //the hero of a new run is a new object
+        hero = GameObject.Find("Hero").transform;
         GameEventManager.GameStart += GameStart;
         GameEventManager.GameOver += GameOver;
         GameEventManager.GameResume += GameResume;
@@ -66,9 +68,8 @@ public class BlueEnermy : MonoBehaviour
         parPosition = new Vector3(parPosition.x-parGroundWidth,parPosition.y,parPosition.z);
         selfAnimator = GetComponent<tk2dSpriteAnimator>();
         hero = GameObject.Find("Hero").transform;   
-        // Screen.width/100 is integer division before the float conversion, so an 854-pixel-wide
-        // screen gives 8, not 8.54.
-        screenWidth = Screen.width/100;
+        // Screen.width/100f keeps the fraction, so an 854-pixel-wide screen gives 8.54.
+        screenWidth = Screen.width/100f;
         isGameStart = true;
 	}
 	// Update is called once per frame

@@ -84,7 +84,7 @@ public class GroundManager : MonoBehaviour {
         {
             en.CreatePool();
         }
-        screenHeigh = Screen.height/100;
+        screenHeigh = Screen.height/100f;
         
         storeNum = new int[3];
 	}
@@ -105,7 +105,7 @@ public class GroundManager : MonoBehaviour {
             if (tempNum < 8)
             {
                 //creat new ground from pool
-                offSetx = Random.Range(1, 2);
+                offSetx = Random.Range(1, 3);
                 offSety = Random.Range(-1, 2);
                  // Picks index 0 to 4, so ground must hold at least 5 prefabs.
                  groundType = Random.Range(0, 5);

@@ -108,9 +108,9 @@ public class Hero : MonoBehaviour
     {
         isGameStart = false;
         camera = transform.root.GetComponent<AppManager>().mainSceneManage.camera;
-        // Integer division: screen size in hundreds of pixels, truncated.
-        width = Screen.width / 100;
-        hight = Screen.height / 100;
+        // Screen size in hundreds of pixels.
+        width = Screen.width / 100f;
+        hight = Screen.height / 100f;
         jumpTime = jump_Times;
         body = transform.FindChild("Body").GetComponent<tk2dSprite>();
         leg = transform.FindChild("HeroLeg").GetComponent<tk2dSprite>();
@@ -145,7 +145,7 @@ public class Hero : MonoBehaviour
             {
                 Vector2 tempPos = Input.mousePosition;
                 // Left half of the screen jumps; the top 100 pixels are excluded, since hight*100
-                // is about the screen height.
+                // is the screen height.
                 if(tempPos.x<width*50&&tempPos.y<hight*100-100&&jumpTime>0)
                 {
                     HeroJump();

@@ -191,7 +191,7 @@ public class MainSceneManager : MonoBehaviour
         void Start()
         {
             isGameStart = false;
-            screenWidth = Screen.width / 100;
+            screenWidth = Screen.width / 100f;
             CloudMove();
 
         }

@@ -43,7 +43,7 @@ public class ReadTxt
         // default "0/0/0" entry and info is ignored.
         if (!MarkFile.Exists)
         {
-            MarkFile.Create();
+            MarkFile.Create().Close();
             StreamWriter writer = file.CreateText();
             writer.WriteLine("0/0/0");
             writer.Close();

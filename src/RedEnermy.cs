@@ -29,6 +29,8 @@ public class RedEnermy : MonoBehaviour
     {
         //a pooled enemy comes back alive and not yet ready
         this.isKilled = this.triggerOnce = this.isPreAttack = this.isAttacked = false;
+        //the hero of a new run is a new object
+        this.hero = GameObject.Find("Hero").transform;
         GameEventManager.GameStart += this.GameStart;
         GameEventManager.GameOver += this.GameOver;
         GameEventManager.GameResume += this.GameResume;

@@ -32,6 +32,16 @@ public class SSWPrefs
         return true;
     }
 
+    //在sswAppid键下记下本游戏存过的key，DeleteAll只删除这些，不删除其他游戏的存储
+    static void AddKey(string key)
+    {
+        string keys = PlayerPrefs.GetString(sswAppid, "\t");
+        if (!keys.Contains("\t" + key + "\t"))
+        {
+            PlayerPrefs.SetString(sswAppid, keys + key + "\t");
+        }
+    }
+
     public static bool HasKey(string key)
     {
         if (!checkInit())
@@ -52,6 +62,7 @@ public class SSWPrefs
             return;
         }
         PlayerPrefs.SetInt(sswAppid + "_" + key, value);
+        AddKey(key);
     }
 
     public static void SetFloat(string key, float value)
@@ -61,6 +72,7 @@ public class SSWPrefs
             return;
         }
         PlayerPrefs.SetFloat(sswAppid + "_" + key, value);
+        AddKey(key);
     }
 
     public static void SetString(string key, string value)
@@ -70,6 +82,7 @@ public class SSWPrefs
             return;
         }
         PlayerPrefs.SetString(sswAppid + "_" + key, value);
+        AddKey(key);
     }
 
     public static int GetInt(string key, int defaultValue)
@@ -143,7 +156,11 @@ public class SSWPrefs
         {
             return;
         }
-        PlayerPrefs.DeleteAll();
+        foreach (string key in PlayerPrefs.GetString(sswAppid, "").Split('\t'))
+        {
+            PlayerPrefs.DeleteKey(sswAppid + "_" + key);
+        }
+        PlayerPrefs.DeleteKey(sswAppid);
     }
 
     public static void Save()

@@ -34,6 +34,10 @@ public class LibraryTests
         Assert.Equal(3, SSWPrefs.GetInt("missing", 3));
         SSWPrefs.DeleteKey("key");
         Assert.False(SSWPrefs.HasKey("key"));
+        PlayerPrefs.SetInt("other_key", 6);
+        SSWPrefs.DeleteAll();
+        Assert.False(SSWPrefs.HasKey("name"));
+        Assert.Equal(6, PlayerPrefs.GetInt("other_key"));
     }
 
     [Fact]

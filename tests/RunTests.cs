@@ -36,8 +36,8 @@ public class RunTests
         List<float> steps = new List<float>();
         foreach (Transform ground in Grounds.transform)
         {
-            float gap = ground.GetComponent<tk2dSprite>().size.x / 2 + pre.GetComponent<tk2dSprite>().size.x / 2 + 1;
-            Assert.Equal(pre.position.x + gap, ground.position.x, 3);
+            float gap = ground.position.x - pre.position.x - ground.GetComponent<tk2dSprite>().size.x / 2 - pre.GetComponent<tk2dSprite>().size.x / 2;
+            Assert.Contains(System.Math.Round(gap, 3), new[] { 1.0, 2.0 });
             Assert.InRange(ground.position.y, -3, 1);
             steps.Add(ground.position.y - pre.position.y);
             bool bare = ground.name.StartsWith("Ground2") || ground.name.StartsWith("Ground4");
@@ -126,7 +126,7 @@ public class RunTests
         BlueEnermy blue = Get<BlueEnermy>("Blue");
         float x = blue.transform.position.x;
         play.Until(() => blue.transform.position.x < x, 6);
-        Assert.InRange(blue.transform.position.x - HeroAt.position.x, 7, 8);
+        Assert.InRange(blue.transform.position.x - HeroAt.position.x, 8, 8.54f);
         play.Until(() => GameUtils.SCORE == 1, 1);
         Assert.True(blue.transform.position.x < HeroAt.position.x);
         play.Until(() => !blue.gameObject.activeSelf, 1);
@@ -166,6 +166,10 @@ public class RunTests
         red.transform.parent.GetComponent<Ground>().CreatEnermyOnGround(Grounds.enermy[1].Spawn());
         play.Do("touch Hero Red");
         Assert.Equal(2, GameUtils.SCORE);
+        play.Do("wait 0.72", "click BacktoTitleBt", "click StartBt", "tap 600 200", "wait 1.1");
+        Grounds.transform.Cast<Transform>().First(g => g.gameObject.activeSelf).GetComponent<Ground>().CreatEnermyOnGround(Grounds.enermy[1].Spawn());
+        play.Until(() => clip.clip == "Enermy2PreAttack", 10);
+        Assert.InRange(red.transform.position.x - HeroAt.position.x, 2.9f, 3);
 
         play = new Play(9);
         play.Do("click StartBt", "tap 600 200");
@@ -271,7 +275,7 @@ public class RunTests
         Assert.Equal(MainCamera.position.x + start.x, HeroAt.position.x, 3);
         Assert.Equal(2, GameControllor.instance.groundNum);
         Transform next = Grounds.transform.Cast<Transform>().Where(g => g.gameObject.activeSelf).OrderBy(g => g.position.x).First();
-        Assert.Equal(6 + next.GetComponent<tk2dSprite>().size.x / 2 + 1, next.position.x, 3);
+        Assert.Contains(System.Math.Round(next.position.x - 6 - next.GetComponent<tk2dSprite>().size.x / 2, 3), new[] { 1.0, 2.0 });
 
         play.Do("click BacktoTitleBt", "click StartBt", "wait 1", "tap 600 200", "wait 0.5");
         Assert.Equal(MainCamera.position.x + start.x, HeroAt.position.x, 3);
@@ -284,8 +288,8 @@ public class RunTests
         Play play = new Play();
         play.Do("click StartBt", "wait 1");
         Transform cloud = GameObject.Find("Cloud0").transform;
-        Assert.InRange(cloud.localPosition.x, 4.2f, 4.6f);
+        Assert.InRange(cloud.localPosition.x, 4.5f, 4.7f);
         play.Do("wait 11");
-        Assert.InRange(cloud.localPosition.x, -3.6f, -3);
+        Assert.InRange(cloud.localPosition.x, -3.6f, -3.35f);
     }
 }
