@@ -101,8 +101,7 @@ public class GroundManager : MonoBehaviour {
         while (true)
         {
             // Keeps at most 8 live grounds; one is spawned per second until the count reaches 8.
-            float tempNum = GameControllor.instance.groundNum;
-            if (tempNum < 8)
+            if (GameControllor.instance.groundNum < 8)
             {
                 //creat new ground from pool
                 offSetx = Random.Range(1, 3);
