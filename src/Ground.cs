@@ -101,13 +101,13 @@ public class Ground : MonoBehaviour {
         float groundWidth = this.GetComponent<tk2dSprite>().GetBounds().size.x;
         float groundHeigh = this.GetComponent<tk2dSprite>().GetBounds().size.y;
         // The collider's y size is scaled by the x scale and used as the enemy height.
-        float enmerW = en.GetComponent<BoxCollider2D>().size.y * en.localScale.x;
+        float enmerH = en.GetComponent<BoxCollider2D>().size.y * en.localScale.x;
         // X offset is in the range -0.2 to +0.5 of the ground width minus enermyGroundEdgeOffset;
         // with width 20 and offset 5 the offset is between -4 and 5.
         float enmerX = Random.Range(-groundWidth*0.2f,groundWidth*0.5f-enermyGroundEdgeOffset);
         // Sets the enemy's centre half its height above the top of the ground, so it stands on the
         // surface.
-        float enmerPosy = groundHeigh * 0.5f + transform.position.y + enmerW * 0.5f;
+        float enmerPosy = groundHeigh * 0.5f + transform.position.y + enmerH * 0.5f;
         en.position = new Vector3(en.transform.position.x + enmerX, enmerPosy,0);
     }
     void OnTriggerEnter2D(Collider2D other)
