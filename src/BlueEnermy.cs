@@ -67,7 +67,6 @@ public class BlueEnermy : MonoBehaviour
         // is recycled only after it has moved that far left of its platform.
         parPosition = new Vector3(parPosition.x-parGroundWidth,parPosition.y,parPosition.z);
         selfAnimator = GetComponent<tk2dSpriteAnimator>();
-        hero = GameObject.Find("Hero").transform;   
         // Screen.width/100f keeps the fraction, so an 854-pixel-wide screen gives 8.54.
         screenWidth = Screen.width/100f;
         isGameStart = true;

@@ -72,7 +72,6 @@ public class RedEnermy : MonoBehaviour
         this.isAttacked = false;
 
         this.selfAnimator = this.GetComponent<tk2dSpriteAnimator>();
-        this.hero = GameObject.Find("Hero").transform;
         this.toHeroOffset = -2.7f;
         this.self = this.transform;//记录自身的引用
 
